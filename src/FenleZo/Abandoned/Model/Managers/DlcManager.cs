@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace FenleZo.Abandoned.Model.Managers
+{
+	public class DlcManager : Singleton<DlcManager>
+	{	
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace FenleZo.Abandoned.Puzzles
+{
+    public class Tmp05PuzzleLineActive : MonoBehaviour
+    {
+        public int lineIn;
+        public int lineOut;
+
+    }
+}
