@@ -191,6 +191,10 @@ namespace FenleZo.Abandoned.Model.Managers
 
 		void CantMoveAnimationStart()
 		{
+			originalDeltaX = ingameCamera.transform.localPosition.x;
+			originalDeltaY = ingameCamera.transform.localPosition.y;
+			currentDuration = easingDuration;
+			BlockInputManager.Instance.AddBlock("GestureManager");
 		}
 
 		void CantMoveAnimationFinish()

@@ -12,7 +12,7 @@ namespace FenleZo.Abandoned.Model.Managers
     {
         StorageValueBool storageNoAds;
         public bool IsNoAds
-        { get { return true; } }
+        { get { return storageNoAds.value; } }
 
         private IStoreController controller;                          // Reference to the Purchasing system.
         private IExtensionProvider extensions;                        // Reference to store-specific Purchasing subsystems.

@@ -14,7 +14,7 @@ namespace FenleZo.Abandoned.UI.Screens
         public GameObject backWide;
         public GameObject backShort;
 
-        public FenleZo.UI.LocalizedTextProUI discountVip;
+        public FenleZo.Abandoned.UI.LocalizedTextProUI discountVip;
 
         private StorageValueBool storageChapter2Unlocked;
         private StorageValueBool storageChapter3Unlocked;

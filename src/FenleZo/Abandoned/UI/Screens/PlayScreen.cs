@@ -16,7 +16,7 @@ namespace FenleZo.Abandoned.UI.Screens
         [Header("Delete saves confirm")]
 
         public GameObject deleteConfirmScreen;
-        public FenleZo.UI.LocalizedTextProUI deleteConfirmMessage;
+        public FenleZo.Abandoned.UI.LocalizedTextProUI deleteConfirmMessage;
         private int deleteSavesChapterId;
         
         private void Start()

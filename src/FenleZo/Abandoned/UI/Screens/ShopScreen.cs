@@ -13,7 +13,7 @@ namespace FenleZo.Abandoned.UI.Screens
         public Text priceChapter2;
         public Text priceChapter3;
         public Text priceVip;
-        public FenleZo.UI.LocalizedTextProUI discountVip;
+        public FenleZo.Abandoned.UI.LocalizedTextProUI discountVip;
         public Text priceNoAds;
 
         private void Start()

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using FenleZo.Abandoned.UI;
+using FenleZo.Abandoned.UI.Screens;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The start: does the engine's part for the mobile game's Loader scene and runs its frames in real time.
+    /// Each line of standard input is a key name (as KeyCode spells it), pressed in the next frame.
+    /// </summary>
+    public static class Program
+    {
+        private const float FrameTime = 0.02f;
+        private const double SecondsAfterInput = 5;
+
+        public static void Main()
+        {
+            var keys = new ConcurrentQueue<string>();
+            var inputEnded = new ManualResetEventSlim();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    keys.Enqueue(line.Trim());
+                }
+                inputEnded.Set();
+            }) { IsBackground = true }.Start();
+
+            EngineHost.Reset();
+            MenuController menu = LoaderScene.Build();
+            var clock = Stopwatch.StartNew();
+            double endAt = double.MaxValue;
+            double gameTime = 0;
+            string shown = null;
+            while (!EngineHost.QuitRequested && clock.Elapsed.TotalSeconds < endAt)
+            {
+                while (keys.TryDequeue(out string name))
+                {
+                    if (Enum.TryParse(name, true, out KeyCode key))
+                    {
+                        EngineHost.PressKey(key);
+                    }
+                    else if (name.Length > 0)
+                    {
+                        Console.Error.WriteLine("Unknown key: " + name);
+                    }
+                }
+                if (inputEnded.IsSet && endAt == double.MaxValue)
+                {
+                    endAt = clock.Elapsed.TotalSeconds + SecondsAfterInput;
+                }
+                EngineHost.Frame(FrameTime);
+                gameTime += FrameTime;
+                string screen = ActiveScreen(menu);
+                if (screen != shown)
+                {
+                    shown = screen;
+                    if (screen != null)
+                    {
+                        Console.WriteLine("Screen: " + screen);
+                    }
+                }
+                double wait = gameTime - clock.Elapsed.TotalSeconds;
+                if (wait > 0)
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(wait));
+                }
+            }
+            Console.WriteLine(EngineHost.QuitRequested ? "Quit" : "Input ended");
+        }
+
+        private static string ActiveScreen(MenuController menu)
+        {
+            BaseScreen[] screens = { menu.loaderScreen, menu.autoSavesScreen, menu.mainMenuScreen, menu.playScreen, menu.shopScreen,
+                menu.settingsScreen, menu.languageScreen, menu.infoScreen, menu.walkthroughScreen, menu.helpScreen, menu.hintsScreen };
+            foreach (var screen in screens)
+            {
+                if (LoaderScene.View(screen).activeSelf)
+                {
+                    return screen.name;
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Abandoned
+{
+    public enum TransitionType
+    {
+        Top,
+        Bottom,
+        Left,
+        Right,
+        Teleportation
+    }
+}

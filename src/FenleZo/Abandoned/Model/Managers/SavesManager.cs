@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Abandoned.Cola;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace FenleZo.Abandoned.Model.Managers
+{
+    /// <summary>
+    /// Keeps the values SaveValue hands it in PlayerPrefs, one entry per active scene (chapter 2 is
+    /// scene "ta2") holding "objectPath:Type=value" lines.
+    /// </summary>
+    public class SavesManager : Singleton<SavesManager>
+    {
+        private const string LAUNCHED_KEY = "launched";
+
+        // Decided by the run's first SavesManager: no launch marker kept yet.
+        private static bool? isFirstLaunch;
+
+        public bool IsFirstLaunch
+        {
+            get { return isFirstLaunch.Value; }
+        }
+
+        private void Awake()
+        {
+            if (isFirstLaunch == null)
+            {
+                isFirstLaunch = !PlayerPrefs.HasKey(LAUNCHED_KEY);
+                PlayerPrefs.SetInt(LAUNCHED_KEY, 1);
+                PlayerPrefs.Save();
+            }
+        }
+
+        private static string SavesKey(string sceneName)
+        {
+            return "saves_" + sceneName;
+        }
+
+        public bool IsChapterHasSaves(int id)
+        {
+            return PlayerPrefs.HasKey(SavesKey("ta" + id));
+        }
+
+        public void DeleteProgress(int id)
+        {
+            PlayerPrefs.DeleteKey(SavesKey("ta" + id));
+            PlayerPrefs.Save();
+        }
+
+        public void Save(AbstractValue value)
+        {
+            string key = SavesKey(SceneManager.GetActiveScene().name);
+            string id = GALLAVEXHelpers.GetObjectPath(value.transform) + ":" + value.GetType().Name;
+            List<string> lines = new List<string>(PlayerPrefs.GetString(key, string.Empty).Split('\n', StringSplitOptions.RemoveEmptyEntries));
+            lines.RemoveAll(line => line.Substring(0, line.LastIndexOf('=')) == id);
+            lines.Add(id + "=" + value.Value.ToString("R", CultureInfo.InvariantCulture));
+            PlayerPrefs.SetString(key, string.Join("\n", lines));
+            PlayerPrefs.Save();
+        }
+    }
+}
