@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using FenleZo.Abandoned.Model.Managers;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +18,14 @@ namespace Tests
 
         protected EngineTest()
         {
+            NewRun();
             Setting("UNITY_DATA_PATH", DataDir);
+        }
+
+        // A new run of the game: SavesManager decides the first launch once per run.
+        protected static void NewRun()
+        {
+            typeof(SavesManager).GetField("isFirstLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         // Sets an engine setting (environment variable) for this test and resets the engine.

@@ -133,7 +133,7 @@ namespace Abandoned.Audio
             if (save)
             {
                 PlayerPrefs.SetInt(MusicMutedKey, muted ? 1 : 0);
-                }
+            }
             ApplyVolumes();
         }
 
