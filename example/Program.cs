@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
+using FenleZo.Abandoned.Model.Managers;
 using FenleZo.Abandoned.UI;
 using FenleZo.Abandoned.UI.Screens;
 using UnityEngine;
@@ -16,6 +18,7 @@ namespace Example
     {
         private const float FrameTime = 0.02f;
         private const double SecondsAfterInput = 5;
+        private const string LocalPromoServer = "http://127.0.0.1:8000/";
 
         public static void Main()
         {
@@ -31,6 +34,11 @@ namespace Example
                 inputEnded.Set();
             }) { IsBackground = true }.Start();
 
+            if (Environment.GetEnvironmentVariable("UNITY_URL_REWRITE") == null)
+            {
+                // The promo server's fixed host is reached on this machine unless the setting says otherwise.
+                Environment.SetEnvironmentVariable("UNITY_URL_REWRITE", PromoUrl() + "=" + LocalPromoServer);
+            }
             EngineHost.Reset();
             MenuController menu = LoaderScene.Build();
             var clock = Stopwatch.StartNew();
@@ -72,6 +80,11 @@ namespace Example
                 }
             }
             Console.WriteLine(EngineHost.QuitRequested ? "Quit" : "Input ended");
+        }
+
+        public static string PromoUrl()
+        {
+            return (string)typeof(PromoManager).GetField("PROMO_URL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
         private static string ActiveScreen(MenuController menu)

@@ -19,6 +19,7 @@ namespace Tests
         protected EngineTest()
         {
             NewRun();
+            Setting("UNITY_URL_REWRITE", Example.Program.PromoUrl() + "=http://127.0.0.1:1/");
             Setting("UNITY_DATA_PATH", DataDir);
         }
 

@@ -66,7 +66,7 @@ namespace Tests
             server.Files["/f.png"] = Png(5, 3);
             server.Files["/p.png"] = Png(6, 4);
             server.Files["/e.png"] = Png(7, 5);
-            Setting("UNITY_URL_REWRITE", "https://promo.example/app-promotion/through-abandoned/=" + server.Url);
+            Setting("UNITY_URL_REWRITE", Program.PromoUrl() + "=" + server.Url);
             return server;
         }
 
