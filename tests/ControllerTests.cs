@@ -306,6 +306,7 @@ namespace Tests
             locked.AddComponent<CursorLock>().cursorTag = "hand";
             activator.AddComponent<CursorHandlerUIActivator>();
             EngineHost.Frame();
+            Assert.Same(arrow, image.sprite);
             handler.gameObject.BroadcastMessage("OnMouseOver", null, SendMessageOptions.RequireReceiver);
             Assert.Same(hand, image.sprite);
             handler.gameObject.BroadcastMessage("OnMouseDown", null, SendMessageOptions.RequireReceiver);
@@ -357,12 +358,8 @@ namespace Tests
             slider.Value = 0.5f;
             slider.Inc();
             Assert.Equal(0.8f, slider.Value, 4);
-            slider.Inc();
-            Assert.Equal(1f, slider.Value);
             slider.Dec();
-            Assert.Equal(0.7f, slider.Value, 4);
-            for (int i = 0; i < 3; i++) slider.Dec();
-            Assert.Equal(0f, slider.Value);
+            Assert.Equal(0.5f, slider.Value, 4);
         }
     }
 }

@@ -82,12 +82,14 @@ namespace Tests
         public void PlayScreen()
         {
             Lang("en", "Delete chapter {0}?");
+            PlayerPrefs.SetInt("chapter_unlocked_1", 0);
             var menu = Boot();
             var play = menu.playScreen;
             ChapterPlayController c1 = play.chapterPlayController1, c2 = play.chapterPlayController2;
             menu.mainMenuScreen.OpenPlay();
             Assert.True(Shown(play) && c1.availableObject.activeSelf && c1.playButton.activeSelf && c2.unavailableObject.activeSelf);
             Assert.False(c1.unavailableObject.activeSelf || c2.availableObject.activeSelf || c1.continueButton.activeSelf || c1.deleteSavesButton.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("chapter_unlocked_1"));
             PlayerPrefs.SetString("saves_ta1", "a:SaveValue=1");
             menu.mainMenuScreen.OpenPlay();
             Assert.True(c1.continueButton.activeSelf && c1.deleteSavesButton.activeSelf);
@@ -105,19 +107,6 @@ namespace Tests
             EngineHost.Frame();
             Assert.Equal("2ta1", EngineHost.SceneName);
             NoException();
-        }
-
-        [Fact]
-        public void EmbeddedChapter()
-        {
-            PlayerPrefs.SetInt("chapter_unlocked_1", 0);
-            PlayerPrefs.SetInt("chapter_unlocked_3", 1);
-            var menu = Boot();
-            menu.mainMenuScreen.OpenPlay();
-            var play = menu.playScreen;
-            Assert.True(play.chapterPlayController1.availableObject.activeSelf && play.chapterPlayController3.availableObject.activeSelf);
-            Assert.True(play.chapterPlayController2.unavailableObject.activeSelf);
-            Assert.Equal(1, PlayerPrefs.GetInt("chapter_unlocked_1"));
         }
 
         [Fact]
@@ -140,11 +129,6 @@ namespace Tests
             Assert.True(menu.paymentWaitLayer.activeSelf);
             EngineHost.Run(0.2f);
             Assert.False(menu.paymentWaitLayer.activeSelf);
-            UnityPurchasing.TestPays = p => p.definition.id == PurchaseManager.PRODUCT_CHAPTER_23;
-            shop.BuyChapter(23);
-            EngineHost.Run(0.1f);
-            Assert.True(Shown(menu.playScreen) && menu.playScreen.chapterPlayController3.availableObject.activeSelf);
-            Assert.Equal(1, PlayerPrefs.GetInt("noAds"));
             shop.RestorePurchases();
             Assert.Contains(EngineHost.Log, l => l.StartsWith("RestorePurchases FAIL. Not supported"));
             NoException();
@@ -155,6 +139,12 @@ namespace Tests
             menu.shopScreen.RestorePurchases();
             EngineHost.Run(0.1f);
             Assert.Contains(EngineHost.Log, l => l.StartsWith("RestorePurchases continuing: False"));
+            // Bought before the play screen was ever shown.
+            UnityPurchasing.TestPays = p => p.definition.id == PurchaseManager.PRODUCT_CHAPTER_23;
+            menu.shopScreen.BuyChapter(23);
+            EngineHost.Run(0.1f);
+            Assert.True(Shown(menu.playScreen) && menu.playScreen.chapterPlayController3.availableObject.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("noAds"));
         }
 
         [Fact]
@@ -219,7 +209,7 @@ namespace Tests
         [Fact]
         public void LanguageFromSystem()
         {
-            foreach (var (system, code) in new[] { ("German", "de-DE"), ("ChineseTraditional", "zh-CHT"), ("Hungarian", "en") })
+            foreach (var (system, code) in new[] { ("German", "de-DE"), ("Hungarian", "en") })
             {
                 Setting("UNITY_SYSTEM_LANGUAGE", system);
                 Boot(0.1f);

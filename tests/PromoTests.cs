@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -52,10 +53,18 @@ namespace Tests
             public void Dispose() => http.Close();
         }
 
-        // A PNG header of the given size, all the stand-in's texture reads.
-        static byte[] Png(int w, int h) => new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, (byte)w, 0, 0, 0, (byte)h };
+        // A grey PNG of the given size (chunk CRCs left zero: the image reader skips them).
+        static byte[] Png(int w, int h)
+        {
+            var pixels = new MemoryStream();
+            using (var z = new ZLibStream(pixels, CompressionLevel.Fastest)) z.Write(new byte[(w + 1) * h]);
+            return new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }.Concat(Chunk("IHDR", new byte[] { 0, 0, 0, (byte)w, 0, 0, 0, (byte)h, 8, 0, 0, 0, 0 }))
+                .Concat(Chunk("IDAT", pixels.ToArray())).Concat(Chunk("IEND", new byte[0])).ToArray();
+        }
 
-        static byte[] Config(string front) => Encoding.UTF8.GetBytes((front == null ? "" : "image-frontscreen: '" + front + "'\n")
+        static byte[] Chunk(string type, byte[] data) => new byte[] { 0, 0, 0, (byte)data.Length }.Concat(Encoding.ASCII.GetBytes(type)).Concat(data).Concat(new byte[4]).ToArray();
+
+        static byte[] Config(string front) => Encoding.UTF8.GetBytes((front == null ? "image-frontscreen:\n" : "image-frontscreen: '" + front + "'\n")
             + "image-promo: p.png\nimage-endscreen: e.png\n" + string.Concat(new[] { "start", "promo", "end" }
             .Select(s => "url-" + s + "-appstore: https://apps.apple.com/" + s + "\nurl-" + s + "-googleplay: https://play.google.com/" + s + "\n")));
 
@@ -143,10 +152,10 @@ namespace Tests
                 Boot("Android");
                 var promo = PromoManager.Instance;
                 Assert.True(promo.IsLoaded);
-                Assert.Equal("", promo.frontImageName);
+                Assert.True(string.IsNullOrEmpty(promo.frontImageName));
                 Assert.False(Visible(promo.frontImage));
             }
-            Assert.DoesNotContain(server.Requests, r => r.Contains("x"));
+            Assert.DoesNotContain(server.Requests, r => r.Contains("x") || r == "/");
             Assert.Equal(new[] { "e.png", "p.png" }, Directory.GetFiles(Path.Combine(DataDir, "promo")).Select(Path.GetFileName).OrderBy(f => f));
         }
     }

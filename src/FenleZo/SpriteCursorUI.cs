@@ -82,6 +82,11 @@ namespace FenleZo
             Refresh();
         }
 
+        void Start()
+        {
+            Refresh();
+        }
+
         void Update()
         {
             transform.position = Input.mousePosition;

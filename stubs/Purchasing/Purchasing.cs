@@ -93,7 +93,7 @@ namespace UnityEngine.Purchasing
     public static class UnityPurchasing
     {
         // Test-only hook: return true to have a purchase of that product paid. Unset, nothing is ever paid.
-        public static Func<Product, bool> TestPays;
+        internal static Func<Product, bool> TestPays;
 
         static UnityPurchasing()
         {

@@ -12,7 +12,7 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public bool Loop { get; internal set; }
+        internal bool Loop { get; set; }
         internal bool completed;
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine: assets, plain components and attributes (no rendering, no sound).
 using System;
 using System.Collections.Generic;
+using StbImageSharp;
 
 namespace UnityEngine
 {
@@ -17,27 +18,17 @@ namespace UnityEngine
         public int height { get; private set; }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-        // Reads the size from a PNG or JPEG header; pixels are not kept.
+        // Reads the image through StbImageSharp and keeps its size; pixels are not kept.
         public bool LoadImage(byte[] data)
         {
-            if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            try
             {
-                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+                var image = ImageResult.FromMemory(data);
+                width = image.Width;
+                height = image.Height;
                 return true;
             }
-            if (data.Length < 4 || data[0] != 0xFF || data[1] != 0xD8) return false;
-            for (int i = 2; i + 8 < data.Length && data[i] == 0xFF; i += 2 + (data[i + 2] << 8 | data[i + 3]))
-            {
-                int m = data[i + 1];
-                if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
-                {
-                    height = data[i + 5] << 8 | data[i + 6];
-                    width = data[i + 7] << 8 | data[i + 8];
-                    return true;
-                }
-            }
-            return false;
+            catch (Exception) { return false; }
         }
     }
 
@@ -67,7 +58,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
+        public bool loop;
         public float volume = 1;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null && isActiveAndEnabled; }

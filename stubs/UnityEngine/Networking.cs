@@ -12,7 +12,6 @@ namespace UnityEngine.Networking
         readonly string url;
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public string error { get; private set; }
-        public float downloadProgress { get; private set; }
 
         UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
@@ -29,7 +28,6 @@ namespace UnityEngine.Networking
                 }
             }
             catch (Exception x) { error = x is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host"; }
-            downloadProgress = 1;
         }
     }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float unscaledDeltaTime { get; internal set; } = 0.02f;
         public static float fixedDeltaTime { get { return 0.02f; } }
-        public static float time { get { return (float)EngineHost.time; } }
     }
 
     // Keys and mouse buttons given by the host hold for one frame; a button stays held until released.
@@ -174,7 +173,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal Task task;
-        public bool isDone { get { return task.IsCompleted; } }
         internal bool Finish()
         {
             try { task.Wait(); } catch (AggregateException) { }

@@ -8,9 +8,9 @@ namespace Abandoned.Audio
     /// </summary>
     public class AudioManager : Singleton<AudioManager>
     {
-        private const string MusicMutedKey = "audio_music_muted";
-        private const string SoundVolumeKey = "audio_sound_volume";
-        private const string MusicVolumeKey = "audio_music_volume";
+        private const string MUSIC_MUTED_KEY = "audio_music_muted";
+        private const string SOUND_VOLUME_KEY = "audio_sound_volume";
+        private const string MUSIC_VOLUME_KEY = "audio_music_volume";
 
         [Header("Sounds")]
         public AudioClip clickSound;
@@ -39,9 +39,9 @@ namespace Abandoned.Audio
             musicSource = gameObject.AddComponent<AudioSource>();
             musicSource.loop = true;
             soundSource = gameObject.AddComponent<AudioSource>();
-            isMusicMuted = PlayerPrefs.GetInt(MusicMutedKey, 0) == 1;
-            soundVolume = PlayerPrefs.GetFloat(SoundVolumeKey, 1f);
-            musicVolume = PlayerPrefs.GetFloat(MusicVolumeKey, 1f);
+            isMusicMuted = PlayerPrefs.GetInt(MUSIC_MUTED_KEY, 0) == 1;
+            soundVolume = PlayerPrefs.GetFloat(SOUND_VOLUME_KEY, 1f);
+            musicVolume = PlayerPrefs.GetFloat(MUSIC_VOLUME_KEY, 1f);
             ApplyVolumes();
         }
 
@@ -111,7 +111,7 @@ namespace Abandoned.Audio
         public void SetSoundVolume(float volume)
         {
             soundVolume = volume;
-            PlayerPrefs.SetFloat(SoundVolumeKey, volume);
+            PlayerPrefs.SetFloat(SOUND_VOLUME_KEY, volume);
             ApplyVolumes();
         }
 
@@ -123,7 +123,7 @@ namespace Abandoned.Audio
         public void SetMusicVolume(float volume)
         {
             musicVolume = volume;
-            PlayerPrefs.SetFloat(MusicVolumeKey, volume);
+            PlayerPrefs.SetFloat(MUSIC_VOLUME_KEY, volume);
             ApplyVolumes();
         }
 
@@ -132,7 +132,7 @@ namespace Abandoned.Audio
             isMusicMuted = muted;
             if (save)
             {
-                PlayerPrefs.SetInt(MusicMutedKey, muted ? 1 : 0);
+                PlayerPrefs.SetInt(MUSIC_MUTED_KEY, muted ? 1 : 0);
             }
             ApplyVolumes();
         }

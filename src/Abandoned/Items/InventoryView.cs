@@ -12,30 +12,13 @@ namespace Abandoned.Items
 
         [Header("Open")]
         public GameObject panel;
-        public float autoCloseDelay = 2f;
-
-        private float closeTimer;
 
         /// <summary>
-        /// Shows the bar; with autoClose it hides again after autoCloseDelay.
+        /// Shows the bar.
         /// </summary>
         public void Open(bool autoClose)
         {
             panel.SetActive(true);
-            closeTimer = autoClose ? autoCloseDelay : 0f;
-        }
-
-        void Update()
-        {
-            if (closeTimer <= 0f)
-            {
-                return;
-            }
-            closeTimer -= Time.deltaTime;
-            if (closeTimer <= 0f)
-            {
-                panel.SetActive(false);
-            }
         }
     }
 }

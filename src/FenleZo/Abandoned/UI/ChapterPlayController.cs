@@ -129,6 +129,7 @@ namespace FenleZo.Abandoned.UI
         // Вызывается из колбэка, когда покупка произведена
         public void UnlockDone()
         {
+            InitialSetup();
             storageChapterUnlocked.value = true;
             MenuController.Instance.playScreen.ShowScreen();
         }

@@ -18,25 +18,29 @@ namespace FenleZo.Abandoned
 
         public StorageFileImage(string folder, string name)
         {
-            this.name = name;
-            path = Path.Combine(Application.persistentDataPath, folder, name);
+            this.name = name ?? string.Empty;
+            path = Path.Combine(Application.persistentDataPath, folder, this.name);
         }
 
         public bool is_local_file_exists
         {
-            get { return File.Exists(path); }
+            get { return name != string.Empty && File.Exists(path); }
         }
 
         // Downloads url into the local file (none without a name); callback (may be null) tells whether it was written.
         public IEnumerator GetContent(string url, Action<bool> callback)
         {
-            UnityWebRequest request = UnityWebRequest.Get(url);
-            yield return request.SendWebRequest();
-            bool done = string.IsNullOrEmpty(request.error) && name != string.Empty;
-            if (done)
+            bool done = false;
+            if (name != string.Empty)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllBytes(path, request.downloadHandler.data);
+                UnityWebRequest request = UnityWebRequest.Get(url);
+                yield return request.SendWebRequest();
+                done = string.IsNullOrEmpty(request.error);
+                if (done)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    File.WriteAllBytes(path, request.downloadHandler.data);
+                }
             }
             if (callback != null)
             {
