@@ -416,6 +416,31 @@ namespace Tests
             Assert.Equal(0, value.Value + puzzle.Value);
         }
 
+        // A new run of chapter 3's scene: its SavesManager wakes, then the puzzle.
+        static BlankPuzzle ChapterScene()
+        {
+            Reset();
+            SceneName = "ta3";
+            var engine = new GameObject("Engine");
+            engine.SetActive(false);
+            Make<SavesManager>("SavesManager", engine);
+            var root = Root();
+            var puzzle = root.AddComponent<BlankPuzzle>();
+            Parts<ValueContainer>(puzzle, root, "_value");
+            engine.SetActive(true);
+            root.SetActive(true);
+            return puzzle;
+        }
+
+        [Fact]
+        public void SavedValuesComeBack()
+        {
+            ChapterScene().Value = 1;
+            Assert.False(ChapterScene().gameObject.activeSelf);
+            Singleton<SavesManager>.Instance.DeleteProgress(3);
+            Assert.True(ChapterScene().gameObject.activeSelf);
+        }
+
         // root's location (shown) and others (hidden).
         static (TransitionManager, Location[]) Map(GameObject root, params string[] others)
         {

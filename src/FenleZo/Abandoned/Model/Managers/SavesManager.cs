@@ -9,7 +9,7 @@ namespace FenleZo.Abandoned.Model.Managers
 {
     /// <summary>
     /// Keeps the values SaveValue hands it in PlayerPrefs, one entry per active scene (chapter 2 is
-    /// scene "ta2") holding "objectPath:Type=value" lines.
+    /// scene "ta2") holding "objectPath:Type=value" lines, and puts them back when it wakes.
     /// </summary>
     public class SavesManager : Singleton<SavesManager>
     {
@@ -31,6 +31,26 @@ namespace FenleZo.Abandoned.Model.Managers
                 PlayerPrefs.SetInt(LAUNCHED_KEY, 1);
                 PlayerPrefs.Save();
             }
+            Restore();
+        }
+
+        // Each value of the scene, active or not, whose object path and type have a saved line takes that line's value.
+        private void Restore()
+        {
+            List<string> lines = new List<string>(PlayerPrefs.GetString(SavesKey(SceneManager.GetActiveScene().name), string.Empty).Split('\n'));
+            foreach (AbstractValue value in FindObjectsOfType<AbstractValue>(true))
+            {
+                string line = lines.Find(l => l.StartsWith(Id(value) + "="));
+                if (line != null)
+                {
+                    value.Value = double.Parse(line.Substring(line.LastIndexOf('=') + 1), CultureInfo.InvariantCulture);
+                }
+            }
+        }
+
+        private static string Id(AbstractValue value)
+        {
+            return GALLAVEXHelpers.GetObjectPath(value.transform) + ":" + value.GetType().Name;
         }
 
         private static string SavesKey(string sceneName)
@@ -52,7 +72,7 @@ namespace FenleZo.Abandoned.Model.Managers
         public void Save(AbstractValue value)
         {
             string key = SavesKey(SceneManager.GetActiveScene().name);
-            string id = GALLAVEXHelpers.GetObjectPath(value.transform) + ":" + value.GetType().Name;
+            string id = Id(value);
             List<string> lines = new List<string>(PlayerPrefs.GetString(key, string.Empty).Split('\n', StringSplitOptions.RemoveEmptyEntries));
             lines.RemoveAll(line => line.Substring(0, line.LastIndexOf('=')) == id);
             lines.Add(id + "=" + value.Value.ToString("R", CultureInfo.InvariantCulture));
