@@ -10,7 +10,7 @@ public static class SimpleGesture
     const float MinSwipe = 0.05f;
     static readonly Dictionary<string, Action> actions = new Dictionary<string, Action>();
     static Vector3 start;
-    static bool down;
+    static bool down, flicked;
 
     static SimpleGesture()
     {
@@ -35,23 +35,29 @@ public static class SimpleGesture
         actions[key] = had + action;
     }
 
-    // A drag has only its two ends here, so its flick is reported on release, just before its swipe.
+    // A drag's flick is reported once it has moved far enough while held, its swipe on release.
     static void Poll()
     {
         if (Input.GetMouseButtonDown(0))
         {
             start = Input.mousePosition;
             down = true;
+            flicked = false;
         }
-        if (!down || !Input.GetMouseButtonUp(0)) return;
-        down = false;
+        if (!down) return;
         float dx = Input.mousePosition.x - start.x, dy = Input.mousePosition.y - start.y;
-        if (Math.Sqrt(dx * dx + dy * dy) < MinSwipe * Screen.height) return;
+        bool far = Math.Sqrt(dx * dx + dy * dy) >= MinSwipe * Screen.height;
         var steps = Math.Atan2(dy, dx) * 4 / Math.PI;
         int four = ((int)Math.Round(steps / 2) * 2 + 8) % 8, nine = ((int)Math.Round(steps) + 8) % 8;
-        Call("4Flick" + four);
-        Call("9Flick" + nine);
-        Call("4Swipe" + four);
+        if (far && !flicked)
+        {
+            flicked = true;
+            Call("4Flick" + four);
+            Call("9Flick" + nine);
+        }
+        if (!Input.GetMouseButtonUp(0)) return;
+        down = false;
+        if (far) Call("4Swipe" + four);
     }
 
     static void Call(string key)

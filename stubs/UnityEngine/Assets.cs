@@ -47,7 +47,16 @@ namespace UnityEngine
         public Color color = new Color(1, 1, 1, 1);
     }
 
-    public class Camera : Behaviour { }
+    // Orthographic, looking along +z: the screen's height spans twice orthographicSize in world units.
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5;
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float unit = 2 * orthographicSize / Screen.height;
+            return transform.position + new Vector3((position.x - Screen.width / 2f) * unit, (position.y - Screen.height / 2f) * unit, position.z);
+        }
+    }
 
     public class TextMesh : Component
     {

@@ -120,10 +120,12 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.Plan(1, () => Input.down.Add(key)); }
 
+        // Pressed at from, moved to the other end while held, released there: a frame each.
         public static void Drag(Vector2 from, Vector2 to)
         {
             Input.Plan(1, () => Input.Mouse(from, true));
-            Input.Plan(2, () => Input.Mouse(to, false));
+            Input.Plan(2, () => Input.Mouse(to, true));
+            Input.Plan(3, () => Input.Mouse(to, false));
         }
 
         public static void SetField(object target, string name, object value)

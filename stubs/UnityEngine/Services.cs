@@ -40,7 +40,8 @@ namespace UnityEngine
         internal static void Mouse(Vector2 at, bool press)
         {
             mousePosition = at;
-            held = pressed = press;
+            pressed = press && !held;
+            held = press;
             released = !press;
         }
         internal static void Plan(int after, Action act) { plan.Add((EngineHost.frame + after, act)); }
