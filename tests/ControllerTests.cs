@@ -284,6 +284,41 @@ namespace Tests
             Assert.Equal(new double[] { 1, 1, 0 }, System.Array.ConvertAll(split.splittedValues, v => v.value));
         }
 
+        // A holder at z 0 over a button at z 1, both at (2, 1): on the screen (784, 432), 72 px a unit.
+        [Fact]
+        public void Clicks()
+        {
+            var engine = new GameObject("Engine");
+            Make<Camera>("Ingame Camera", engine);
+            var blocks = engine.AddComponent<BlockInputManager>();
+            engine.AddComponent<GestureManager>();
+            engine.AddComponent<global::Abandoned.Cola.Clicker>();
+            var tm = World();
+            Make<InventoryController>("Inventory");
+            var input = Make<MultiItemInput>("Holder");
+            var button = Make<global::Abandoned.Cola.Button>("Button");
+            (input.transform.position, button.transform.position) = (new Vector3(2, 1, 0), new Vector3(2, 1, 1));
+            Make<Zenject.SceneContext>("Context");
+            void Click(float fromX)
+            {
+                EngineHost.Drag(new Vector2(fromX, 432), new Vector2(784, 432));
+                EngineHost.Run(0.06f);
+            }
+            Click(784);
+            Assert.Equal(1, button.value);
+            Set(input, "_fallTroughWith", 2);
+            Click(784);
+            Assert.Equal(1, button.value);
+            Set(input, "_fallTroughWith", 0);
+            Click(1084);
+            blocks.AddBlock("reset");
+            Click(784);
+            Assert.Equal(1, button.value);
+            blocks.RemoveBlock("reset");
+            Click(784);
+            Assert.Equal((0, "B"), (button.value, tm.LocationName));
+        }
+
         [Fact]
         public void Cursor()
         {
