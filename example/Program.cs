@@ -1,18 +1,21 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using FenleZo.Abandoned.Model.Managers;
 using FenleZo.Abandoned.UI;
 using FenleZo.Abandoned.UI.Screens;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
     /// <summary>
     /// The start: does the engine's part for the mobile game's Loader scene and runs its frames in real time.
-    /// Each line of standard input is a key name (as KeyCode spells it), pressed in the next frame.
+    /// Each line of standard input, one a frame, is a key name (as KeyCode spells it), pressed in the next frame,
+    /// or else a button's name, the first such shown button clicked in the next frame.
     /// </summary>
     public static class Program
     {
@@ -47,15 +50,15 @@ namespace Example
             string shown = null;
             while (!EngineHost.QuitRequested && clock.Elapsed.TotalSeconds < endAt)
             {
-                while (keys.TryDequeue(out string name))
+                if (keys.TryDequeue(out string name))
                 {
-                    if (Enum.TryParse(name, true, out KeyCode key))
+                    if (Enum.TryParse(name, out KeyCode key))
                     {
                         EngineHost.PressKey(key);
                     }
-                    else if (name.Length > 0)
+                    else if (name.Length > 0 && !EngineHost.Click(name))
                     {
-                        Console.Error.WriteLine("Unknown key: " + name);
+                        Console.WriteLine("No button shown: " + name);
                     }
                 }
                 if (inputEnded.IsSet && endAt == double.MaxValue)
@@ -91,11 +94,12 @@ namespace Example
         {
             BaseScreen[] screens = { menu.loaderScreen, menu.autoSavesScreen, menu.mainMenuScreen, menu.playScreen, menu.shopScreen,
                 menu.settingsScreen, menu.languageScreen, menu.infoScreen, menu.walkthroughScreen, menu.helpScreen, menu.hintsScreen };
+            // A chapter's Play loads its scene, which is not here: the menu is then gone.
             foreach (var screen in screens)
             {
-                if (LoaderScene.View(screen).activeSelf)
+                if (screen && LoaderScene.View(screen).activeSelf)
                 {
-                    return screen.name;
+                    return screen.name + " (" + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Button>().Select(b => b.name)) + ")";
                 }
             }
             return null;

@@ -38,12 +38,12 @@ namespace Tests
 
         static void NoException() => Assert.DoesNotContain(EngineHost.Log, l => l.Contains("Exception"));
 
-        // A language file whose text for the scene's key is `text`.
+        // A language file whose text for the scene's keys is `text`.
         void Lang(string code, string text)
         {
             var dir = Path.Combine(DataDir, "lang");
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, code + ".txt"), "Insert key here=" + text);
+            File.WriteAllText(Path.Combine(dir, code + ".txt"), "discountVip=" + text + "\ndeleteConfirmMessage=" + text);
             Setting("SMARTLOCALIZATION_PATH", dir);
         }
 
@@ -56,6 +56,11 @@ namespace Tests
             EngineHost.Run(0.2f);
             Assert.True(Shown(menu.mainMenuScreen));
             Assert.False(Shown(menu.autoSavesScreen));
+            Assert.True(EngineHost.Click("play"));
+            Assert.False(Shown(menu.playScreen));
+            EngineHost.Frame();
+            Assert.True(Shown(menu.playScreen));
+            Assert.False(EngineHost.Click("play2"));
             NoException();
         }
 

@@ -23,6 +23,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Button = Abandoned.Cola.Button;
 using Zenject;
 using static UnityEngine.EngineHost;
 

@@ -120,6 +120,14 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.Plan(1, () => Input.down.Add(key)); }
 
+        // Clicks the first button of that name active in the hierarchy (its onClick runs in the next frame); false if none.
+        public static bool Click(string name)
+        {
+            var button = Object.FindObjectsOfType<UI.Button>().FirstOrDefault(b => b.name == name);
+            if (button) Input.Plan(1, button.onClick.Invoke);
+            return button;
+        }
+
         public static void Drag(Vector2 from, Vector2 to)
         {
             Input.Plan(1, () => Input.Mouse(from, true));

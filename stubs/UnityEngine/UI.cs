@@ -16,6 +16,11 @@ namespace UnityEngine.UI
         public void SetNativeSize() { }
     }
 
+    public class Button : MonoBehaviour
+    {
+        public UnityEvent onClick;
+    }
+
     public class Text : MonoBehaviour
     {
         public string text;
