@@ -40,7 +40,8 @@ namespace FenleZo.Abandoned.Model.Managers
             List<string> lines = new List<string>(PlayerPrefs.GetString(SavesKey(SceneManager.GetActiveScene().name), string.Empty).Split('\n'));
             foreach (AbstractValue value in FindObjectsOfType<AbstractValue>(true))
             {
-                string line = lines.Find(l => l.StartsWith(Id(value) + "="));
+                string prefix = Id(value) + "=";
+                string line = lines.Find(l => l.StartsWith(prefix));
                 if (line != null)
                 {
                     value.Value = double.Parse(line.Substring(line.LastIndexOf('=') + 1), CultureInfo.InvariantCulture);
