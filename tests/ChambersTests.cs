@@ -114,7 +114,7 @@ namespace Tests
             audio.MuteVolume();
             menu.ShowScreen();
             menu.OpenSettingsScreen();
-            EngineHost.Frame();
+            EngineHost.Run(1.1f);
             var settings = view.GetComponentInChildren<SettingsScreen>();
             Assert.False(settings.soundOn.activeSelf);
             Assert.True(settings.soundOff.activeSelf);

@@ -53,7 +53,7 @@ namespace Tests
             inv._view = view;
             var input = Make<MultiItemInput>("Lock");
             var counter = Val();
-            Set(input, "items", new[] { key });
+            Set(input, "items", new[] { key, ScriptableObject.CreateInstance<ItemType>() });
             Set(input, "neededQuantity", 2);
             Set(input, "removable", true);
             input.counterValue = counter;
@@ -134,6 +134,11 @@ namespace Tests
             EngineHost.Frame();
             var p = box.transform.position;
             Assert.True(p.x != 5 && Mathf.Abs(p.x - 5) <= 1 && Mathf.Abs(p.y - 5) <= 1);
+            EngineHost.Run(0.5f);
+            Assert.Equal(new Vector3(5, 5, 0), box.transform.position);
+            shake.shakeOnce = false; // held on: shakes repeat around the same place
+            EngineHost.Run(1f);
+            ((ValueContainer)shake.condition).value = 0;
             EngineHost.Run(0.5f);
             Assert.Equal(new Vector3(5, 5, 0), box.transform.position);
         }

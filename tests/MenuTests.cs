@@ -298,7 +298,8 @@ namespace Tests
             Escape();
             Assert.True(Shown(menu.settingsScreen));
             EngineHost.Run(0.5f);
-            Escape();
+            EngineHost.PressKey(KeyCode.Escape);
+            EngineHost.Frame(0.01f); // no fixed step in this frame
             Assert.False(Shown(menu.settingsScreen) || Shown(menu.mainMenuScreen) || EngineHost.QuitRequested);
         }
 

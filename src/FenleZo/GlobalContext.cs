@@ -23,10 +23,9 @@ namespace FenleZo
         /// </summary>
         public UnityEngine.Events.UnityEvent OnBack;
 
-        void FixedUpdate()
+        void Update()
         {
-            // After a back press, Escape is ignored for backDelay (0.5 s). In FixedUpdate,
-            // Time.deltaTime gives the fixed step.
+            // After a back press, Escape is ignored for backDelay (0.5 s).
             if (currentDelay > 0)
             {
                 currentDelay -= Time.deltaTime;

@@ -191,6 +191,10 @@ namespace FenleZo.Chambers
 
         private void AddAndOpenScreen(GameObject prefab)
         {
+            if (navAnimActive)
+            {
+                return;
+            }
             GameObject screen = Instantiate(prefab, view.transform);
             RectTransform screenRT = screen.GetComponent<RectTransform>();
             // With no screen open, the new one goes to x = 4620 and the view slides to -4620; a

@@ -109,6 +109,7 @@ namespace FenleZo.Abandoned.Controllers
 							_onPickUp.Fire(item, transform.position);
 							ItemOnPickup.Invoke();
 							if (_remove != null) _remove.Play();
+							break;
 						}
 					}
 				}

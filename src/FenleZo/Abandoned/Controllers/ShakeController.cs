@@ -30,7 +30,7 @@ namespace FenleZo.Abandoned.Controllers
 
 		void Update ()
 		{
-			if (condition.Value != 0)
+			if (condition.Value != 0 && currentShakeDuration == 0)
 			{
 				Shake();
 			}

@@ -106,7 +106,6 @@ namespace FenleZo.Abandoned.Puzzles
             {
                 return;
             }
-            correctMoveSound.Play();
 
             int deltaX = Mathf.Abs(selectedSign.x - clickedPlace.x);
             int deltaY = Mathf.Abs(selectedSign.y - clickedPlace.y);
@@ -116,6 +115,7 @@ namespace FenleZo.Abandoned.Puzzles
                 (deltaX <= 0 && deltaY <= 2);
             if (isAroundMove)
             {
+                correctMoveSound.Play();
                 if(!AddStep()) {
                     return;
                 }
@@ -123,6 +123,10 @@ namespace FenleZo.Abandoned.Puzzles
                 selectedSign.DeselectButton();
 
                 CheckPuzzleSolve();
+            }
+            else
+            {
+                wrongMoveSound.Play();
             }
         }
 

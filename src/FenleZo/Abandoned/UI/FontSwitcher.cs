@@ -51,7 +51,7 @@ namespace FenleZo.Abandoned.UI
             Init();
 
             var langFont = Singleton<SettingsManager>.Instance.fontSettings.GetLangFont(LanguageManager.Instance.CurrentlyLoadedCulture.languageCode,
-                originFont);
+                originFont) ?? originFont;
 
             if (langFont != null)
             {

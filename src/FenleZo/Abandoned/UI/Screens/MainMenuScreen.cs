@@ -49,6 +49,7 @@ namespace FenleZo.Abandoned.UI.Screens
                 }
                 else
                 {
+                    Singleton<PromoManager>.Instance.OnReady.RemoveListener(ShowPromo);
                     Singleton<PromoManager>.Instance.OnReady.AddListener(ShowPromo);
                 }
             }

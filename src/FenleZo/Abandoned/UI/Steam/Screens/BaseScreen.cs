@@ -101,7 +101,7 @@ namespace FenleZo.Abandoned.UI.Steam.Screens
             }
             else
             {
-                HideScreen();
+                HideScreenNormal();
             }
         }
 
