@@ -36,8 +36,7 @@ namespace Abandoned.Puzzles.TA1000 {
       _butonsPressed = new bool[_butons.Length];
       _butonsValue = new Button[_butons.Length];
       for (var i = 0; i < _butons.Length; i++) {
-        var skeletonAnimation = _butons[i];
-        _butonsValue[i] = skeletonAnimation.GetComponent<Button>();
+        _butonsValue[i] = _butons[i].GetComponent<Button>();
         _butonsOrder[i] = -1;
         _butonsPressed[i] = false;
       }

@@ -145,7 +145,7 @@ namespace FenleZo.Abandoned.Controllers
 
 		public override double Value
 		{
-			get { return Mathf.Clamp(((float) Count)/(Mathf.Max((float) Quantity, 1f)),0f,1f); }
+			get { return Mathf.Clamp(Count/Mathf.Max(Quantity, 1f),0f,1f); }
 			set
 			{
 				this.Count = Mathf.FloorToInt((float) value*Quantity);

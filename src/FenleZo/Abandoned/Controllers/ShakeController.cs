@@ -84,9 +84,9 @@ namespace FenleZo.Abandoned.Controllers
 			currentShakesCount--;
 			lastShakePosition = container.transform.position;
 			shakePosition = originalPosition;
-			float eval = shakeEasing.Evaluate(1 - (float)1 * currentShakesCount / shakesCount);
-			shakePosition.x += Random.Range((float)-1 * shakeDelta.x * eval, shakeDelta.x * eval);
-			shakePosition.y += Random.Range((float)-1 * shakeDelta.y * eval, shakeDelta.y * eval);
+			float eval = shakeEasing.Evaluate(1 - 1f * currentShakesCount / shakesCount);
+			shakePosition.x += Random.Range(-shakeDelta.x * eval, shakeDelta.x * eval);
+			shakePosition.y += Random.Range(-shakeDelta.y * eval, shakeDelta.y * eval);
 		}
 
 		void UpdateShakePosition()
