@@ -26,19 +26,19 @@ namespace Abandoned.Puzzles.TA1000 {
     [SerializeField] Gear _gearHandleTop;
     [SerializeField] Gear _gearHandleBottom;
     float _value;
-    GearConnection _a;
-    GearConnection _b;
+    GearConnection _topConnection;
+    GearConnection _bottomConnection;
     void Start() {
-      _a = new GearConnection();
-      _a.Add(_gearHandleTop, 1f);
-      _a.Add(_gearLittleTop, 0.75f);
-      _a.Add(_gearMiddle, 0.4f);
-      _a.Add(_gearLarge, 0.075f);
-      _b = new GearConnection();
-      _b.Add(_gearHandleBottom, 1f);
-      _b.Add(_gearLittleBottom, 0.75f);
-      _b.Add(_gearMiddle, 0.4f);
-      _b.Add(_gearLarge, 0.075f);
+      _topConnection = new GearConnection();
+      _topConnection.Add(_gearHandleTop, 1f);
+      _topConnection.Add(_gearLittleTop, 0.75f);
+      _topConnection.Add(_gearMiddle, 0.4f);
+      _topConnection.Add(_gearLarge, 0.075f);
+      _bottomConnection = new GearConnection();
+      _bottomConnection.Add(_gearHandleBottom, 1f);
+      _bottomConnection.Add(_gearLittleBottom, 0.75f);
+      _bottomConnection.Add(_gearMiddle, 0.4f);
+      _bottomConnection.Add(_gearLarge, 0.075f);
     }
     void Update() {
       _value += Time.deltaTime * 2.5f;
@@ -57,8 +57,8 @@ namespace Abandoned.Puzzles.TA1000 {
       _stickRight.Set(1f - value);
       _stickTop.Set(value);
       _stickBottom.Set(1f - value);
-      _a.Rotate(value);
-      _b.Rotate(value);
+      _topConnection.Rotate(value);
+      _bottomConnection.Rotate(value);
     }
     class GearConnection {
       readonly System.Collections.Generic.List<Gear> _gears =

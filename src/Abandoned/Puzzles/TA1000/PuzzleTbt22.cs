@@ -57,14 +57,14 @@ namespace Abandoned.Puzzles.TA1000 {
       }
       if (wait) return;
       wait = true;
-      var a = false;
+      var failed = false;
       for (var i = 0; i < _butonsOrder.Length; i++) {
         if (Password[i] != _butonsOrder[i]) {
-          a = true;
+          failed = true;
           break;
         }
       }
-      Play(_lever, a ? Fail : Success);
+      Play(_lever, failed ? Fail : Success);
     }
     void CheckButtons() {
       for (var i = 0; i < _butonsValue.Length; i++) {

@@ -14,17 +14,17 @@ namespace FenleZo.Abandoned.Controllers
 		{
 			if (objFrom.Length > 0 && objTo.Length > 0)
 			{
-				bool anyActive = true;
+				bool allFromAtTarget = true;
 
 				for (int i = 0; i < objFrom.Length; i++)
 				{
-					if (objFrom[i].activeSelf != targetFrom) anyActive = false;
+					if (objFrom[i].activeSelf != targetFrom) allFromAtTarget = false;
 				}
 				
 				for (int i = 0; i < objTo.Length; i++)
 				{
 
-					if (anyActive)
+					if (allFromAtTarget)
 					{
 						if (inverse) objTo[i].SetActive(!targetFrom);
 						else objTo[i].SetActive(targetFrom);

@@ -133,12 +133,12 @@ namespace FenleZo.Abandoned.Model.Managers
             foreach (var product in controller.products.all)
             { localizedProducts[product.definition.id] = product.metadata; }
 
-            float chapterCost3 = (float)localizedProducts[PRODUCT_CHAPTER_23].localizedPrice;
-            float chapterCost1 = (float)localizedProducts[PRODUCT_CHAPTER_2].localizedPrice;
-            float chapterCost2 = (float)localizedProducts[PRODUCT_CHAPTER_3].localizedPrice;
-            float chapterCostE = (float)localizedProducts[PRODUCT_NO_ADS].localizedPrice;
+            float costChapter23 = (float)localizedProducts[PRODUCT_CHAPTER_23].localizedPrice;
+            float costChapter2 = (float)localizedProducts[PRODUCT_CHAPTER_2].localizedPrice;
+            float costChapter3 = (float)localizedProducts[PRODUCT_CHAPTER_3].localizedPrice;
+            float costNoAds = (float)localizedProducts[PRODUCT_NO_ADS].localizedPrice;
 
-            discount = (int)((1f - chapterCost3 / (chapterCost1 + chapterCost2 + chapterCostE)) * 100f);
+            discount = (int)((1f - costChapter23 / (costChapter2 + costChapter3 + costNoAds)) * 100f);
 
             OnProductsRecieved.Invoke();
         }
