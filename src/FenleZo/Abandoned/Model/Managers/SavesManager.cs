@@ -37,11 +37,11 @@ namespace FenleZo.Abandoned.Model.Managers
         // Each value of the scene, active or not, whose object path and type have a saved line takes that line's value.
         private void Restore()
         {
-            List<string> lines = new List<string>(PlayerPrefs.GetString(SavesKey(SceneManager.GetActiveScene().name), string.Empty).Split('\n'));
+            List<string> lines = SavedLines(SavesKey(SceneManager.GetActiveScene().name));
             foreach (AbstractValue value in FindObjectsOfType<AbstractValue>(true))
             {
-                string prefix = Id(value) + "=";
-                string line = lines.Find(l => l.StartsWith(prefix));
+                string id = Id(value);
+                string line = lines.Find(l => LineId(l) == id);
                 if (line != null)
                 {
                     value.Value = double.Parse(line.Substring(line.LastIndexOf('=') + 1), CultureInfo.InvariantCulture);
@@ -52,6 +52,17 @@ namespace FenleZo.Abandoned.Model.Managers
         private static string Id(AbstractValue value)
         {
             return GALLAVEXHelpers.GetObjectPath(value.transform) + ":" + value.GetType().Name;
+        }
+
+        private static List<string> SavedLines(string key)
+        {
+            return new List<string>(PlayerPrefs.GetString(key, string.Empty).Split('\n', StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        // The id a saved line is kept under: all before its last '='.
+        private static string LineId(string line)
+        {
+            return line.Substring(0, line.LastIndexOf('='));
         }
 
         private static string SavesKey(string sceneName)
@@ -74,8 +85,8 @@ namespace FenleZo.Abandoned.Model.Managers
         {
             string key = SavesKey(SceneManager.GetActiveScene().name);
             string id = Id(value);
-            List<string> lines = new List<string>(PlayerPrefs.GetString(key, string.Empty).Split('\n', StringSplitOptions.RemoveEmptyEntries));
-            lines.RemoveAll(line => line.Substring(0, line.LastIndexOf('=')) == id);
+            List<string> lines = SavedLines(key);
+            lines.RemoveAll(line => LineId(line) == id);
             lines.Add(id + "=" + value.Value.ToString("R", CultureInfo.InvariantCulture));
             PlayerPrefs.SetString(key, string.Join("\n", lines));
             PlayerPrefs.Save();
